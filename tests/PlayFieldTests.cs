@@ -171,4 +171,19 @@ public class PlayFieldTests
         Assert.Contains("leaves: 0", anew);
         Assert.EndsWith("quit" + System.Environment.NewLine, log);
     }
+
+    [Fact]
+    public void WavingBesideYourGateHalvesTheLikesYouLose()
+    {
+        Find<Spawner>("Spawner").maxSpawns = 0;
+        foreach (float z in new[] { -3f, -4, -5, -6, 3, 4, 5, 6 })
+            new GameObject("leaf") { tag = "leaf" }.transform.position = new Vector3(-10, 1, z);
+
+        string log = Play("1 Wave1\n50 VerticalKeyboard=1\n900 WaveKeyboard WaveGamepad1");
+
+        MainController controller = Find<MainController>("MainController");
+        Assert.Contains("Perfect waving!", log);
+        Assert.Contains("Wave closer to the gate!", log);
+        Assert.Equal((2, 4), (controller.playerOneLikes, controller.playerTwoLikes));
+    }
 }

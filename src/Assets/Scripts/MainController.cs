@@ -87,10 +87,10 @@ public class MainController : MonoBehaviour {
         //get the appropriate waver depending on the number & inputted waveinfo
         if (playerNumber == 2)
         {
-            WavingState result = playerOneWaver.GetWaveInfo();
+            WavingState result = playerTwoWaver.GetWaveInfo();
             if (result == WavingState.CloseEnough)
             {
-                playerOneWaved = true;
+                playerTwoWaved = true;
                 textController.AddToScene(1, textCloseEnough);
             }
             else if (result == WavingState.FarAway)
@@ -104,10 +104,10 @@ public class MainController : MonoBehaviour {
         }
         else if (playerNumber == 1)
         {
-            WavingState result = playerTwoWaver.GetWaveInfo();
+            WavingState result = playerOneWaver.GetWaveInfo();
             if (result == WavingState.CloseEnough)
             {
-                playerTwoWaved = true;
+                playerOneWaved = true;
                 textController.AddToScene(2, textCloseEnough);
             }
             else if (result == WavingState.FarAway)
