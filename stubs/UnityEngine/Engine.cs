@@ -97,11 +97,13 @@ namespace UnityEngine
             var inside = new HashSet<(Collider, Collider)>();
             foreach (Collider a in colliders)
             {
+                Rigidbody own = a.attachedRigidbody;
+                if (!a.isTrigger && own)
+                    continue;
                 foreach (Collider b in colliders)
                 {
                     Rigidbody body = b.attachedRigidbody;
-                    if ((a.isTrigger || !a.attachedRigidbody) && body && body != a.attachedRigidbody
-                        && a.Contains(a.transform.InverseTransformPoint(body.position)))
+                    if (body && body != own && a.Contains(a.transform.InverseTransformPoint(body.position)))
                         inside.Add((a, b));
                 }
             }
