@@ -88,6 +88,7 @@ public static class PlayField
         Make<StartMenu>("StartMenu", canvas).menuCamera = menuCamera;
 
         Transform gameOverUI = Make<Transform>("GameOverUI", canvas);
+        gameOverUI.gameObject.SetActive(false);
         GameOverScreen gameOver = Make<GameOverScreen>("GameOverScreen", canvas);
         gameOver.menuCamera = menuCamera;
         gameOver.gameOverUI = gameOverUI.gameObject;
