@@ -18,7 +18,7 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(System.Type, string), MethodInfo> messages = new Dictionary<(System.Type, string), MethodInfo>();
 
-        public static void Log(string line) => Out.WriteLine($"{Time.time:0.00} {line}");
+        internal static void Log(string line) => Out.WriteLine($"{Time.time:0.00} {line}");
 
         // Empties the scene and starts the clock and the input anew.
         public static void Reset()
