@@ -208,9 +208,10 @@ public static class PlayField
         }
         foreach (string name in new[] { "Character1", "Character2", "Mayor", "Axe", "Trumpet" })
         {
-            if (GameObject.Find(name))
+            GameObject shown = GameObject.Find(name);
+            if (shown)
             {
-                Engine.Out.WriteLine($"  {name} at {GameObject.Find(name).transform.position}");
+                Engine.Out.WriteLine($"  {name} at {shown.transform.position}");
             }
         }
         Engine.Out.WriteLine($"  leaves: {GameObject.FindGameObjectsWithTag("leaf").Length}");
