@@ -185,5 +185,14 @@ public class PlayFieldTests
         Assert.Contains("Perfect waving!", log);
         Assert.Contains("Wave closer to the gate!", log);
         Assert.Equal((2, 4), (controller.playerOneLikes, controller.playerTwoLikes));
+
+        // both wave beside their gates and are judged before either's leaves: each keeps their halving
+        GameObject.Find("Character2").transform.position = new Vector3(13, 0, 7);
+        controller.playerOneWaver.waving = controller.playerTwoWaver.waving = true;
+        controller.CheckWaving(1);
+        controller.CheckWaving(2);
+        controller.CheckLikes(1);
+        controller.CheckLikes(2);
+        Assert.Equal((4, 6), (controller.playerOneLikes, controller.playerTwoLikes));
     }
 }

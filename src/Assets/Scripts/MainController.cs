@@ -140,6 +140,8 @@ public class MainController : MonoBehaviour {
                 //player waved --> halve the leaves
                 leaves = (int)(leaves / 2);
             }
+            //reset wave check to false
+            playerOneWaved = false;
             playerOneLikes += leaves;
             if (playerOneLikes > likesLimit)
             {
@@ -153,6 +155,8 @@ public class MainController : MonoBehaviour {
             {
                 leaves = (int)(leaves / 2);
             }
+            //reset wave check to false
+            playerTwoWaved = false;
             playerTwoLikes += leaves;
             if (playerTwoLikes > likesLimit)
             {
@@ -160,10 +164,6 @@ public class MainController : MonoBehaviour {
             }
             textController.AddToScene(1, textLeaves1 + leaves + textLeaves2);
         }
-
-        //reset wave check to false
-        playerOneWaved = false;
-        playerTwoWaved = false;
 
         //check if looked at enough leaves
         return realLeaves < 200 ? true : false;
