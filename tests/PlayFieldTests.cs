@@ -187,7 +187,7 @@ public class PlayFieldTests
         Assert.Equal((2, 4), (controller.playerOneLikes, controller.playerTwoLikes));
 
         // both wave beside their gates and are judged before either's leaves: each keeps their halving
-        GameObject.Find("Character2").transform.position = new Vector3(13, 0, 7);
+        controller.playerTwoWaver.playerTransform.position = controller.playerTwoWaver.wallGateTransform.position;
         controller.playerOneWaver.waving = controller.playerTwoWaver.waving = true;
         controller.CheckWaving(1);
         controller.CheckWaving(2);
