@@ -17,7 +17,7 @@ public class TextController : MonoBehaviour
 
     void FixedUpdate()
     {
-        List<GameObject> namesToDelete = new List<GameObject>();
+        List<GameObject> textsToDelete = new List<GameObject>();
 
         foreach (GameObject textObj in textsToAnimate)
         {
@@ -25,11 +25,11 @@ public class TextController : MonoBehaviour
 
             if (textObj.transform.localScale.x > scaleLimit)
             {
-                namesToDelete.Add(textObj);
+                textsToDelete.Add(textObj);
             }
         }
 
-        foreach (GameObject go in namesToDelete)
+        foreach (GameObject go in textsToDelete)
         {
             textsToAnimate.Remove(go);
             Destroy(go);
@@ -38,28 +38,28 @@ public class TextController : MonoBehaviour
 
     public void AddToScene(int player, string textString)
     {
-        GameObject writePuss = new GameObject("newTextObject");
+        GameObject textObject = new GameObject("newTextObject");
 
-        writePuss.transform.SetParent(transform);
+        textObject.transform.SetParent(transform);
 
         if (player == 1)
         {
-            writePuss.transform.position = p1TextPosition;
+            textObject.transform.position = p1TextPosition;
 
         }
         else if (player == 2)
         {
-            writePuss.transform.position = p2TextPosition;
+            textObject.transform.position = p2TextPosition;
         }
 
-        writePuss.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
-        Text txt = writePuss.AddComponent<Text>();
+        textObject.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
+        Text txt = textObject.AddComponent<Text>();
         txt.text = textString;
         txt.font = textFont;
         txt.fontSize = fontSize;
-        writePuss.GetComponent<RectTransform>().pivot = new Vector2(0.3f, 0.3f);
-        writePuss.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 40);
+        textObject.GetComponent<RectTransform>().pivot = new Vector2(0.3f, 0.3f);
+        textObject.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 40);
 
-        textsToAnimate.Add(writePuss);
+        textsToAnimate.Add(textObject);
     }
 }
