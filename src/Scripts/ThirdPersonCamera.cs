@@ -16,10 +16,10 @@ public class ThirdPersonCamera : MonoBehaviour
 	{
         characterTransform = player.gameObject.transform;
 
-	    GameObject gameManager = GameObject.Find("InputManager");
-	    if (gameManager)
+	    GameObject inputManagerObject = GameObject.Find("InputManager");
+	    if (inputManagerObject)
 	    {
-	        inputManager = gameManager.GetComponent<InputManager>();
+	        inputManager = inputManagerObject.GetComponent<InputManager>();
 	    }
     }
 	

@@ -38,10 +38,10 @@ public class TrumpetScript : MonoBehaviour
             has_sounds = true;
         }
 
-        GameObject gameManager = GameObject.Find("InputManager");
-        if (gameManager)
+        GameObject inputManagerObject = GameObject.Find("InputManager");
+        if (inputManagerObject)
         {
-            inputManager = gameManager.GetComponent<InputManager>();
+            inputManager = inputManagerObject.GetComponent<InputManager>();
         }
     }
 	

@@ -33,10 +33,10 @@ public class WaveScript : MonoBehaviour
         wavingHash = Animator.StringToHash("Waving");
         waving_sound = GameObject.Find("playeraudio_waving").GetComponent<AudioSource>();
 
-        GameObject gameManager = GameObject.Find("InputManager");
-        if (gameManager)
+        GameObject inputManagerObject = GameObject.Find("InputManager");
+        if (inputManagerObject)
         {
-            inputManager = gameManager.GetComponent<InputManager>();
+            inputManager = inputManagerObject.GetComponent<InputManager>();
         }
     }
 
