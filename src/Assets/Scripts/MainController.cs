@@ -138,7 +138,7 @@ public class MainController : MonoBehaviour {
             if (playerOneWaved)
             {
                 //player waved --> halve the leaves
-                leaves = (int)(leaves / 2);
+                leaves = leaves / 2;
             }
             //reset wave check to false
             playerOneWaved = false;
@@ -153,7 +153,7 @@ public class MainController : MonoBehaviour {
         {
             if (playerTwoWaved)
             {
-                leaves = (int)(leaves / 2);
+                leaves = leaves / 2;
             }
             //reset wave check to false
             playerTwoWaved = false;
@@ -166,7 +166,7 @@ public class MainController : MonoBehaviour {
         }
 
         //check if looked at enough leaves
-        return realLeaves < 200 ? true : false;
+        return realLeaves < 200;
     }
 
     public int GetScore(int player)
