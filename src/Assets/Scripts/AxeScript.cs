@@ -72,7 +72,7 @@ public class AxeScript : MonoBehaviour {
         {
 			Riffing = RiffLength + RiffBeginLength;
 
-			var animator = base.GetComponentInParent<CarryableItem>().carriedBy.GetComponentInParent<Animator>();
+			var animator = GetComponentInParent<CarryableItem>().carriedBy.GetComponentInParent<Animator>();
 			animator.SetTrigger(riffHash);
 
 			GetComponent<AudioSource>().volume = 1;
@@ -98,7 +98,6 @@ public class AxeScript : MonoBehaviour {
 			var position = (other.gameObject.transform.position - transform.position);
 			var distance = position.magnitude;
 			var cfwd = transform.forward;
-			var localPos = GetComponent<BoxCollider>().transform.InverseTransformPoint(other.gameObject.transform.position);
 
 			var rfwd = new Vector3(0, 0, 0);
 			if (Random.Range(-1, 0.1f) >= 0)

@@ -94,9 +94,9 @@ public class MayorDriver : MonoBehaviour
 
         wavingHash = Animator.StringToHash("Waving");
 
-        sound_good = GameObject.Find("mayoraudio_good").gameObject.GetComponent<AudioSource>();
-        sound_bad = GameObject.Find("mayoraudio_bad").gameObject.GetComponent<AudioSource>();
-        sound_wave = GameObject.Find("mayoraudio_waving").gameObject.GetComponent<AudioSource>();
+        sound_good = GameObject.Find("mayoraudio_good").GetComponent<AudioSource>();
+        sound_bad = GameObject.Find("mayoraudio_bad").GetComponent<AudioSource>();
+        sound_wave = GameObject.Find("mayoraudio_waving").GetComponent<AudioSource>();
     }
 
     void FixedUpdate()
