@@ -50,7 +50,7 @@ public class AxeScript : MonoBehaviour {
             return;
         }
 
-        bool tBtnDown = inputManager.GetButtonDown("Wave", carry.carriedBy.playerNumber);
+        bool waveButtonDown = inputManager.GetButtonDown("Wave", carry.carriedBy.playerNumber);
 
 		var oldRiffing = Riffing;
 		Riffing = Mathf.Max(Riffing - Time.deltaTime, -SoundFadeout);
@@ -68,7 +68,7 @@ public class AxeScript : MonoBehaviour {
 			GetComponent<AudioSource>().volume = (SoundFadeout + Riffing) * (1.0f / SoundFadeout);
         }
 
-        if (tBtnDown && Riffing <= 0)
+        if (waveButtonDown && Riffing <= 0)
         {
 			Riffing = RiffLength + RiffBeginLength;
 
